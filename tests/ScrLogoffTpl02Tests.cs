@@ -98,8 +98,8 @@ public class ScrLogoffTpl02Tests
     public void DynamicTagsHoldTheUserTagOrNull()
     {
         ScrLogoffTpl02 oLogic = Open("alice");
-        Assert.Same(ViewerTagManager.GetTagProperty("CURRENTUSER;0", true), oLogic.GetTags0c6c7ee1_d160_404c_b1f2_c0ed2852fbaf().Single());
         TagProperty oTag = ViewerTagManager.Tags["CURRENTUSER;0"];
+        Assert.Same(oTag, oLogic.GetTags0c6c7ee1_d160_404c_b1f2_c0ed2852fbaf().Single());
         ViewerTagManager.Tags.Remove("CURRENTUSER;0");
         try { Assert.Null(oLogic.GetTags0c6c7ee1_d160_404c_b1f2_c0ed2852fbaf().Single()); }
         finally { ViewerTagManager.Tags["CURRENTUSER;0"] = oTag; }
