@@ -152,7 +152,7 @@ public object getScreenTagValue(string screenTagExpr)
             screenTagExprs = screenTagExpr.Split('.');
         }
 
-        string _screenTagName = this.getScreenTag(screenTagExprs[0].Replace('#'.ToString(), ""))._Name.Split('/').Last();
+        string _screenTagName = this.getScreenTag(screenTagExprs[0].Replace("#", ""))._Name.Split('/').Last();
 
         if (screenTagExprs.Length > 1) 
         {
