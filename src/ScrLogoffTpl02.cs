@@ -6,18 +6,9 @@ using Graphics.Objects.ScriptObjects;
 using Kernel.Tag;
 using Kernel.Logic;
 using Kernel;
-using Kernel.Alarm;
-using Kernel.Web;
-using Kernel.FA;
-using Kernel.ErrorHandling;
-using Kernel.Helpers;
 using Kernel.AppClient;
 using Graphics.Objects;
-using Kernel.Web.Sockets;
-using System.Data;
-using PHIFunctionLibrary.Libs;
 using SVFunctionLibrary.Libs;
-using PHIFunctionLibrary;
 namespace SmartView.CustomLogic 
 {
     public class ScrLogoffTpl02 : IDocumentLogic, IDisposable 

@@ -6,15 +6,6 @@ using Graphics.Objects.ScriptObjects;
 using Kernel.Logic;
 using Kernel.Tag;
 
-namespace Kernel.Alarm { }
-namespace Kernel.Web { }
-namespace Kernel.Web.Sockets { }
-namespace Kernel.FA { }
-namespace Kernel.ErrorHandling { }
-namespace Kernel.Helpers { }
-namespace PHIFunctionLibrary { }
-namespace PHIFunctionLibrary.Libs { }
-
 namespace Kernel
 {
     public class ScriptVar
