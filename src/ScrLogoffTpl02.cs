@@ -15,7 +15,7 @@ namespace SmartView.CustomLogic
     {
 public void Startup(ILogicalUnit sender)
 {
-Kernel.AppClient.RunServiceClientHelper.RunServiceClient("Startup");
+RunServiceClientHelper.RunServiceClient("Startup");
 
 }
 
